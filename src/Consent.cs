@@ -292,3 +292,5 @@ public class Consent : MonoBehaviour
     }
 
 }
+
+public enum PrivacyStatus { NOT_ACCEPTED, ACCEPTED }

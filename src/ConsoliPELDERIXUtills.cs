@@ -140,3 +140,7 @@ public class ConsoliPELDERIXUtills
     }
 
 }
+
+public enum AD_LOCATION { MAIN_MENU, LEVEL_SELECTION, GAMEPLAY, PAUSE, EXIT, BANNER }
+
+public enum AD_SOURCE { CONSOLIAD }
