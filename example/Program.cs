@@ -1,0 +1,112 @@
+// The start: does Unity's part as the host. It sets the player settings, builds the scenes
+// (Scenes.cs) and runs the player loop, one frame after each command read from standard input.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Start(args);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!Run(line)) return;
+        }
+        Engine.Quit();
+    }
+
+    /// <summary>Player settings from the arguments, then scene 0 and the frames up to the menu.</summary>
+    public static void Start(params string[] args)
+    {
+        int id = Array.IndexOf(args, "--id");
+        Application.identifier = id >= 0 ? args[id + 1] : "com.pelderix.example";
+        Application.productName = "Example Shooter";
+        Application.internetReachability = args.Contains("--online") ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        Engine.buildScene = Scenes.Build;
+        SceneManager.LoadScene(0);
+        for (int i = 0; i < 3; i++) Engine.Frame();
+    }
+
+    /// <summary>Runs one command and one frame after it; false once the app has quit.</summary>
+    public static bool Run(string line)
+    {
+        var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return true;
+        switch (w[0])
+        {
+            case "quit":
+                Engine.Quit();
+                return false;
+            case "key":
+                Engine.PressKey(Enum.Parse<KeyCode>(w[1]));
+                break;
+            case "wait":
+                for (double t = double.Parse(w[1], CultureInfo.InvariantCulture); t > 0.001; t -= 0.02) Engine.Frame();
+                break;
+            case "load":
+                SceneManager.LoadScene(int.Parse(w[1]));
+                break;
+            case "pref":
+                PlayerPrefs.SetInt(w[1], int.Parse(w[2]));
+                break;
+            case "show":
+                foreach (var g in Engine.Loaded().Where(g => g.activeInHierarchy))
+                {
+                    var text = g.GetComponent<Text>();
+                    Console.WriteLine(Path(g.transform) + (text == null ? "" : " \"" + text.text + "\""));
+                }
+                break;
+            default:
+                Call(w);
+                break;
+        }
+        Engine.Frame();
+        return true;
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+    /// <summary>
+    /// Calls a public method, reads a property, or reads or sets a field (the inspector's switches)
+    /// on a script of the loaded object of that name, active ones first.
+    /// </summary>
+    static void Call(string[] w)
+    {
+        var go = Engine.Loaded().Where(g => g.name == w[0]).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
+        foreach (var c in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
+        {
+            var type = c.GetType();
+            var method = type.GetMethods().FirstOrDefault(m => m.Name == w[1] && m.GetParameters().Length == w.Length - 2);
+            var property = type.GetProperty(w[1]);
+            var field = type.GetField(w[1]);
+            try
+            {
+                if (method != null)
+                {
+                    var ps = method.GetParameters();
+                    var result = method.Invoke(c, ps.Length == 0 ? null : new[] { Convert(w[2], ps[0].ParameterType) });
+                    if (method.ReturnType != typeof(void)) Console.WriteLine(w[1] + " = " + result);
+                }
+                else if (property != null) Console.WriteLine(w[1] + " = " + property.GetValue(c));
+                else if (field != null && w.Length > 2) field.SetValue(c, Convert(w[2], field.FieldType));
+                else if (field != null) Console.WriteLine(w[1] + " = " + field.GetValue(c));
+                else continue;
+            }
+            catch (TargetInvocationException e)
+            {
+                Engine.Report(e.InnerException);
+            }
+            return;
+        }
+        Console.WriteLine("nothing called " + w[1] + " on an object named " + w[0]);
+    }
+
+    static object Convert(string value, Type type) =>
+        type.IsEnum ? Enum.Parse(type, value) : System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+}
