@@ -199,7 +199,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		CustomAnalytics.logLevelStarted("Level Started " , selectedLevel_Prefs.ToString());
 
 		// The level's enemies stay inactive until the player confirms the objective.
-		totalLevels [selectedLevel_Prefs].GetComponent<LevelModel> ().Enemies.SetActive (true);
+		totalLevels [selectedLevel_Prefs - 1].GetComponent<LevelModel> ().Enemies.SetActive (true);
 		
 	}
 
@@ -235,7 +235,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		pause_dailoug.SetActive (true);
 
 		// AI components are switched off, since time is slowed but not stopped.
-		foreach(AI child in totalLevels[selectedLevel_Prefs].GetComponent<LevelModel> (). Enemies.GetComponentsInChildren<AI> ())
+		foreach(AI child in totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel> (). Enemies.GetComponentsInChildren<AI> ())
 		{
 			child.enabled = false;
 		}
@@ -262,7 +262,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 			
 		pause_dailoug.SetActive (false);
 
-		foreach(AI child in totalLevels[selectedLevel_Prefs].GetComponent<LevelModel> (). Enemies.GetComponentsInChildren<AI> ())
+		foreach(AI child in totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel> (). Enemies.GetComponentsInChildren<AI> ())
 		{
 			child.spawned = true;
 			child.enabled = true;
@@ -330,7 +330,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 			level_fail.SetActive (true);
 
 			// Deactivating the level also stops everything inside it, including its enemies.
-			totalLevels[selectedLevel_Prefs].SetActive(false); // levels scene off
+			totalLevels[selectedLevel_Prefs - 1].SetActive(false); // levels scene off
 
 			if (SoundManager_Script._instance != null) {
 				SoundManager_Script._instance.gameObject.GetComponent <AudioListener> ().enabled = false;
@@ -384,7 +384,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 			if (SoundManager_Script._instance != null) {
 				SoundManager_Script._instance.gameObject.GetComponent <AudioListener> ().enabled = false;
 			}
-			totalLevels[selectedLevel_Prefs].SetActive(false);
+			totalLevels[selectedLevel_Prefs - 1].SetActive(false);
 			
 			StartCoroutine(delayedTimeScaler_CompleteFail());
 		}
@@ -426,7 +426,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 //################### LOAD LEVEL AT START METHOD ##############################
 
 	void loadNextLevel(int levelNumber)	{
-		totalLevels[levelNumber].SetActive (true);
+		// levelNumber is 1-based, as selectedLevel_Prefs.
+		totalLevels[levelNumber - 1].SetActive (true);
 	}
 
 
@@ -463,7 +464,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 	{
 		hide_all_game_play_buttons();
 		yield return new WaitForSeconds(2f);
-		totalLevels[selectedLevel_Prefs].GetComponent<LevelModel>().MainFPS.SetActive(false);
+		totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel>().MainFPS.SetActive(false);
 		if(isComplete)
 		{
 			level_complete_dailoug();

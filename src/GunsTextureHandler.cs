@@ -72,26 +72,32 @@ public class GunsTextureHandler : MonoBehaviour
     #region "Texture Methods"
     public void PistolTextureHandle()
     {
+        _currentMaterial.mainTexture = _pistolTextures[PlayerPrefs.GetInt(MyGameConstants.textureEquipped + (int)Gun.Pistol, 0)];
     }
 
     public void RifleTextureHandle()
     {
+        _currentMaterial.mainTexture = _rifleTextures[PlayerPrefs.GetInt(MyGameConstants.textureEquipped + (int)Gun.Rifle, 0)];
     }
 
     public void ThompsonTextureHandle()
     {
+        _currentMaterial.mainTexture = _thompsonTextures[PlayerPrefs.GetInt(MyGameConstants.textureEquipped + (int)Gun.Thompson, 0)];
     }
 
     public void SMG40TextureHandle()
     {
+        _currentMaterial.mainTexture = _SMG42Textures[PlayerPrefs.GetInt(MyGameConstants.textureEquipped + (int)Gun.SMG40, 0)];
     }
 
     public void MG42TextureHandle()
     {
+        _currentMaterial.mainTexture = _MG42Textures[PlayerPrefs.GetInt(MyGameConstants.textureEquipped + (int)Gun.MG42, 0)];
     }
 
     public void SniperTextureHandle()
     {
+        _currentMaterial.mainTexture = _SniperTextures[PlayerPrefs.GetInt(MyGameConstants.textureEquipped + (int)Gun.Sniper, 0)];
     }
     #endregion
 

@@ -73,12 +73,12 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     public GameObject UnlockEverythingDialogue;
 
     /// <summary>
-    /// Never assigned in this class, so callers reaching it through msh depend on it being set
-    /// elsewhere.
+    /// The loaded menu, set in Awake; the store reaches level selection through it.
     /// </summary>
     public static Menus_Script_Handler msh;
     void Awake()
     {   
+        msh = this;
         // Resets time scale in case the previous scene left the game paused at 0.
         Time.timeScale = 1;
         
@@ -412,13 +412,13 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     }
 
     /// <summary>
-    /// Hides both overlay children (index 0 and 1) on each unlocked level. A stored count larger
-    /// than level.Length goes out of range.
+    /// Hides both overlay children (index 0 and 1) on each unlocked level. The stored count can pass
+    /// level.Length (the last level cleared, a rewarded video), so the loop stops at the last level.
     /// </summary>
     public void levelCheck()
     {
         playerPrefUnlockValue = PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1);
-        for (int i = 0; i < playerPrefUnlockValue; i++)
+        for (int i = 0; i < playerPrefUnlockValue && i < level.Length; i++)
         {
             level[i].transform.GetChild(0).gameObject.SetActive(false);
             level[i].transform.GetChild(1).gameObject.SetActive(false);
@@ -505,8 +505,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         if(Id.Equals(PELDERIXInAppPurchases.instance.SKUS[1].ID))
         {
             CustomAnalytics.logDesignEvent("Unlock All Levels In Apps Purchased Successfully");
-            // Sets the unlock count straight to level.Length, so a later rewarded ad would push it
-            // past the array size.
+            // Sets the unlock count straight to level.Length; a later rewarded ad pushes it past the
+            // array size, which levelCheck allows for.
             PlayerPrefs.SetInt(MyGameConstants.unlockedLevelPref, level.Length);
             level_selection_initaliztion();
         }

@@ -74,13 +74,12 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
         inMyStoreRewardedAds = true;
     }
     /// <summary>
-    ///     Returns Total Coins aquired by the player playerpref::totalCoins_Earned
+    ///     Returns Total Coins aquired by the player: the game's cash, MyGameConstants.getCash
     /// </summary>
     /// <returns></returns>
     public int getTotalCoins()
     {
-        // This coin balance lives under its own key, separate from MyGameConstants.cashPref.
-        int x = PlayerPrefs.GetInt("totalCoins_Earned");
+        int x = MyGameConstants.getCash();
         return x;
     }
     /// <summary>
@@ -94,7 +93,7 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
     public void setTotalCoins(int temp)
     {
         totalCoins = temp;
-        PlayerPrefs.SetInt("totalCoins_Earned", totalCoins);
+        MyGameConstants.SetCash(totalCoins);
     }
     //############ Assign Coins  ##########
 
@@ -195,9 +194,7 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
         if (Id.Equals(PELDERIXInAppPurchases.instance.SKUS[1].ID))
         {
             CustomAnalytics.logDesignEvent("In Apps Purchased Successfully Unlock All Levels");
-            // Reads the level count but never stores it, so levelCheck only redraws the current
-            // count.
-            int x = PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 10);
+            PlayerPrefs.SetInt(MyGameConstants.unlockedLevelPref, 10);
             //###### Update Indicicator
             Menus_Script_Handler.msh.levelCheck();
         }
@@ -226,7 +223,7 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
         if (Id.Equals(PELDERIXInAppPurchases.instance.SKUS[6].ID))
         {
             CustomAnalytics.logDesignEvent("In Apps Purchased Successfully Unlock Everything");
-            int x = PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 10);
+            PlayerPrefs.SetInt(MyGameConstants.unlockedLevelPref, 10);
             //###### Update Indicicator
             Menus_Script_Handler.msh.levelCheck();
             ConsoliPELDERIXUtills.removeAds();

@@ -15,6 +15,7 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
 
     public void purchaseIAppItem()
     {
+        PELDERIXInAppPurchases.PurchaseItem(PELDERIXInAppPurchases.instance.SKUS[0].ID, this);
     }
 
     #endregion IAP Functionalities

@@ -19,7 +19,7 @@ namespace GameAnalyticsSDK
         public static void NewDesignEvent(string eventName) => Record("design " + eventName);
 
         public static void NewProgressionEvent(GAProgressionStatus status, string progression01, string progression02, string progression03 = null) =>
-            Record(status + " " + string.Join(":", progression01, progression02, progression03));
+            Record(status + " " + progression01 + ":" + progression02 + (progression03 == null ? "" : ":" + progression03));
 
         static void Record(string analyticsEvent)
         {
