@@ -12,7 +12,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
