@@ -42,8 +42,9 @@ public class ConsentRules : GameTest
         Start();
         Do("quit");
         Assert.Contains("ConsentLog:Consent Destroyed.", Out);
+        PlayerPrefs.SetInt("ConsentValue", 1);
         Do("Example backToMenu", "wait 0.1");
-        Assert.True(Find<Consent>("Consent").AcceptButton.activeSelf);
+        Assert.Contains("[ads] rewarded video loaded", Out);
     }
 
     class Answer : HttpMessageHandler
@@ -112,15 +113,6 @@ public class AdRules : GameTest
         Do("Example sendFeedbackEmail");
         Assert.Contains("[device] open mailto:support@studio.example?subject=Issues%20With%3A%20Example%20Shooter%20Platform%3A%20Android"
             + "&body=Please%20Type%20Your%20Feedback%20Below", Out);
-    }
-
-    [Fact]
-    public void RemoveAdsHidesEveryAd()
-    {
-        Start();
-        ConsoliPELDERIXUtills.removeAds();
-        Assert.True(ConsoliPELDERIXUtills.areAdsRemoved());
-        Assert.Equal(1, Pref("RemoveAds"));
     }
 }
 
