@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason { PaymentDeclined }
 
@@ -45,7 +45,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -53,9 +52,9 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition;
         public bool availableToPurchase = true;
 
-        public Product(string id, ProductType type)
+        public Product(string id)
         {
-            definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            definition = new ProductDefinition { id = id, storeSpecificId = id };
         }
     }
 
@@ -84,7 +83,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new Product(id, type));
+            products.Add(new Product(id));
             return this;
         }
     }

@@ -60,7 +60,7 @@ public abstract class GameTest : IDisposable
 
     /// <summary>The store answers unpaid; this is the test's own call that makes the last purchase pay.</summary>
     protected static void Pay(int sku) => PELDERIXInAppPurchases.instance.ProcessPurchase(
-        new PurchaseEventArgs(new Product(PELDERIXInAppPurchases.instance.SKUS[sku].ID, ProductType.Consumable)));
+        new PurchaseEventArgs(new Product(PELDERIXInAppPurchases.instance.SKUS[sku].ID)));
 
     /// <summary>From the start straight to a level's objective, confirmed.</summary>
     protected static void Mission(int level, int unlocked)
