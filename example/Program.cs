@@ -5,11 +5,17 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
 {
+    /// <summary>What only a paid purchase does: the store's reports of it, the ad SDK's hiding, and the prefs they write.</summary>
+    static readonly string[] purchaseReports = typeof(IGSSInAppPurchases).GetMethods().Concat(typeof(IStoreListener).GetMethods())
+        .Select(m => m.Name).Append("hideAllAds").ToArray();
+    static readonly string[] purchasePrefs = { "RemoveAds", "Car0", "Car1", "Car2", "Car3", "Car4" };
+
     public static void Main(string[] args)
     {
         Start(args);
@@ -33,38 +39,49 @@ public static class Program
         for (int i = 0; i < 3; i++) Engine.Frame();
     }
 
-    /// <summary>Runs one command and one frame after it; false once the app has quit.</summary>
+    /// <summary>Runs one command (a mistyped one prints one line) and one frame after it; false once the app has quit.</summary>
     public static bool Run(string line)
     {
         var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return true;
-        switch (w[0])
+        try
         {
-            case "quit":
-                Engine.Quit();
-                return false;
-            case "key":
-                Engine.PressKey(Enum.Parse<KeyCode>(w[1]));
-                break;
-            case "wait":
-                for (double t = double.Parse(w[1], CultureInfo.InvariantCulture); t > 0.001; t -= 0.02) Engine.Frame();
-                break;
-            case "load":
-                SceneManager.LoadScene(int.Parse(w[1]));
-                break;
-            case "pref":
-                PlayerPrefs.SetInt(w[1], int.Parse(w[2]));
-                break;
-            case "show":
-                foreach (var g in Engine.Loaded().Where(g => g.activeInHierarchy))
-                {
-                    var text = g.GetComponent<Text>();
-                    Console.WriteLine(Path(g.transform) + (text == null ? "" : " \"" + text.text + "\""));
-                }
-                break;
-            default:
-                Call(w);
-                break;
+            switch (w[0])
+            {
+                case "quit":
+                    Engine.Quit();
+                    return false;
+                case "key":
+                    Engine.PressKey(Enum.Parse<KeyCode>(w[1]));
+                    break;
+                case "wait":
+                    for (double t = double.Parse(w[1], CultureInfo.InvariantCulture); t > 0.001; t -= 0.02) Engine.Frame();
+                    break;
+                case "load":
+                    SceneManager.LoadScene(int.Parse(w[1]));
+                    break;
+                case "pref" when purchasePrefs.Contains(w[1]):
+                    Console.WriteLine("refused: only a purchase sets " + w[1]);
+                    break;
+                case "pref":
+                    PlayerPrefs.SetInt(w[1], int.Parse(w[2]));
+                    break;
+                case "show":
+                    foreach (var g in Engine.Loaded().Where(g => g.activeInHierarchy))
+                    {
+                        var text = g.GetComponent<Text>();
+                        Console.WriteLine(Path(g.transform) + (text == null ? "" : " \"" + text.text + "\""));
+                    }
+                    break;
+                default:
+                    if (purchaseReports.Contains(w[1])) Console.WriteLine("refused: only the store calls " + w[1] + ", after a purchase");
+                    else Call(w);
+                    break;
+            }
+        }
+        catch (Exception e)
+        {
+            Engine.Report(e);
         }
         Engine.Frame();
         return true;
@@ -74,12 +91,12 @@ public static class Program
 
     /// <summary>
     /// Calls a public method, reads a property, or reads or sets a field (the inspector's switches)
-    /// on a script of the loaded object of that name, active ones first.
+    /// on a component (script, UI or audio) of the loaded object of that name, active ones first.
     /// </summary>
     static void Call(string[] w)
     {
         var go = Engine.Loaded().Where(g => g.name == w[0]).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
-        foreach (var c in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
+        foreach (var c in go == null ? new Component[0] : go.GetComponents<Component>())
         {
             var type = c.GetType();
             var method = type.GetMethods().FirstOrDefault(m => m.Name == w[1] && m.GetParameters().Length == w.Length - 2);

@@ -216,9 +216,7 @@ public class JobTests : GameTest
         Assert.Equal(0.8f, sound.volumeSilder.value);
         Assert.Equal(0.4f, sound.musicSilder.value);
         Assert.Equal(0.4f, Obj("Music").GetComponent<AudioSource>().volume);
-        sound.volumeSilder.value = 0.3f;
-        sound.musicSilder.value = 0.6f;
-        Do("SoundManager changeVolume", "SoundManager changeMusic_Vol", "SoundManager PlayFX_Death");
+        Do("EffectsVolume value 0.3", "SoundManager changeVolume", "MusicVolume value 0.6", "SoundManager changeMusic_Vol", "SoundManager PlayFX_Death");
         Assert.Equal(0.3f, PlayerPrefs.GetFloat(MyGameConstants.fxVolume));
         Assert.Equal(0.6f, PlayerPrefs.GetFloat(MyGameConstants.musicVolume));
         var effects = Obj("Effects").GetComponent<AudioSource>();

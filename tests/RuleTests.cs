@@ -366,3 +366,18 @@ public class MissionRules : GameTest
         Assert.True(Time.timeScale < 0.001f);
     }
 }
+
+public class StartRules : GameTest
+{
+    [Fact]
+    public void StartRefusesPurchaseReportsAndGoesOnAfterATypo()
+    {
+        Start();
+        Do("Menus PurchaseSuccessful com.pelderix.example.removeads", "pref RemoveAds 1", "ConsoliAds hideAllAds", "Menus PlayLevel x");
+        Assert.Equal(0, Pref("RemoveAds"));
+        Assert.False(ConsoliAds.Instance.isHideAd());
+        Assert.Contains("FormatException", Out);
+        Assert.True(Program.Run("Menus cash"));
+        Assert.Contains("cash = 10", Out);
+    }
+}
