@@ -81,7 +81,7 @@ public static class Program
         }
         catch (Exception e)
         {
-            Engine.Report(e);
+            Engine.Report(e is TargetInvocationException t ? t.InnerException : e);
         }
         Engine.Frame();
         return true;
@@ -102,23 +102,16 @@ public static class Program
             var method = type.GetMethods().FirstOrDefault(m => m.Name == w[1] && m.GetParameters().Length == w.Length - 2);
             var property = type.GetProperty(w[1]);
             var field = type.GetField(w[1]);
-            try
+            if (method != null)
             {
-                if (method != null)
-                {
-                    var ps = method.GetParameters();
-                    var result = method.Invoke(c, ps.Length == 0 ? null : new[] { Convert(w[2], ps[0].ParameterType) });
-                    if (method.ReturnType != typeof(void)) Console.WriteLine(w[1] + " = " + result);
-                }
-                else if (property != null) Console.WriteLine(w[1] + " = " + property.GetValue(c));
-                else if (field != null && w.Length > 2) field.SetValue(c, Convert(w[2], field.FieldType));
-                else if (field != null) Console.WriteLine(w[1] + " = " + field.GetValue(c));
-                else continue;
+                var ps = method.GetParameters();
+                var result = method.Invoke(c, ps.Length == 0 ? null : new[] { Convert(w[2], ps[0].ParameterType) });
+                if (method.ReturnType != typeof(void)) Console.WriteLine(w[1] + " = " + result);
             }
-            catch (TargetInvocationException e)
-            {
-                Engine.Report(e.InnerException);
-            }
+            else if (property != null) Console.WriteLine(w[1] + " = " + property.GetValue(c));
+            else if (field != null && w.Length > 2) field.SetValue(c, Convert(w[2], field.FieldType));
+            else if (field != null) Console.WriteLine(w[1] + " = " + field.GetValue(c));
+            else continue;
             return;
         }
         Console.WriteLine("nothing called " + w[1] + " on an object named " + w[0]);
