@@ -229,8 +229,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		}
 		hide_all_game_play_buttons ();
 		// The wait runs on scaled time, so the world keeps moving for half a second under the
-		// pause dialog before it is slowed.
-		StartCoroutine(delayedTimeScaler_Pause());
+		// pause dialog before it is slowed; resuming within that half second stops it.
+		StartCoroutine("delayedTimeScaler_Pause");
 			
 		pause_dailoug.SetActive (true);
 
@@ -258,6 +258,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		}
 		show_all_game_play_buttons ();
 
+		StopCoroutine("delayedTimeScaler_Pause");
 		Time.timeScale = 1;
 			
 		pause_dailoug.SetActive (false);

@@ -120,9 +120,17 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         /// <summary>Runs to the first yield at once; the rest runs in the player loop.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
+
+        /// <summary>Starts the coroutine method of that name, which StopCoroutine can then stop by name.</summary>
+        public Coroutine StartCoroutine(string methodName) =>
+            Run((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+
+        public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.method == methodName);
+
+        Coroutine Run(IEnumerator routine, string method)
         {
-            var c = new Coroutine { owner = this, routine = routine };
+            var c = new Coroutine { owner = this, routine = routine, method = method };
             Engine.routines.Add(c);
             c.Step();
             return c;
@@ -135,6 +143,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string method;
         double until;
         int frame;
         WWW www;

@@ -170,6 +170,8 @@ public class JobTests : GameTest
     {
         Mission(1, 1);
         var ai = Find<LevelModel>("Level1").Enemies.GetComponentsInChildren<AI>();
+        Do("key Escape", "Gameplay resume_game_play", "wait 0.5");
+        Assert.Equal(1f, Time.timeScale);
         Do("key Escape");
         Assert.True(Play.pause_dailoug.activeSelf);
         Assert.False(Play.gp_2.activeSelf);
