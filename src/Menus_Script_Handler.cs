@@ -183,11 +183,13 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
 
     /// <summary>
     /// Any rewarded ad shown while this menu is enabled unlocks one more level, including ads
-    /// started from the store, because both handlers listen to the same event.
+    /// started from the store, because both handlers listen to the same event. Once every level
+    /// is unlocked the count stays at level.Length.
     /// </summary>
     public void rewardedAdCompleted()
     {
-        PlayerPrefs.SetInt(MyGameConstants.unlockedLevelPref, PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1) + 1);
+        if (PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1) < level.Length)
+            PlayerPrefs.SetInt(MyGameConstants.unlockedLevelPref, PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1) + 1);
         CustomAnalytics.logDesignEvent("User Unlocked Level No " + PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref, 1) + " from Rewarded Ad");
         // Once the count reaches level.Length, both unlock buttons are hidden.
         if (PlayerPrefs.GetInt(MyGameConstants.unlockedLevelPref) >= level.Length)
@@ -413,7 +415,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
 
     /// <summary>
     /// Hides both overlay children (index 0 and 1) on each unlocked level. The stored count can pass
-    /// level.Length (the last level cleared, a rewarded video), so the loop stops at the last level.
+    /// level.Length (clearing the last level adds one), so the loop stops at the last level.
     /// </summary>
     public void levelCheck()
     {
@@ -505,8 +507,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         if(Id.Equals(PELDERIXInAppPurchases.instance.SKUS[1].ID))
         {
             CustomAnalytics.logDesignEvent("Unlock All Levels In Apps Purchased Successfully");
-            // Sets the unlock count straight to level.Length; a later rewarded ad pushes it past the
-            // array size, which levelCheck allows for.
+            // Sets the unlock count straight to level.Length, where a later rewarded ad leaves it.
             PlayerPrefs.SetInt(MyGameConstants.unlockedLevelPref, level.Length);
             level_selection_initaliztion();
         }

@@ -238,6 +238,8 @@ public class MenuRules : GameTest
         Do("Consent ConsentAccepted", "Menus playButton", "Menus showRewardedAd");
         Assert.Equal(2, Pref(MyGameConstants.unlockedLevelPref));
         Assert.False(Menus.level[1].transform.GetChild(0).gameObject.activeSelf);
+        Do("pref " + MyGameConstants.unlockedLevelPref + " 10", "Menus showRewardedAd", "Menus showRewardedAd");
+        Assert.Equal(10, Pref(MyGameConstants.unlockedLevelPref));
     }
 
     [Fact]
