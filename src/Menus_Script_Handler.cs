@@ -367,8 +367,8 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
             case 3:
                 QualitySettings.SetQualityLevel(5, false);
                 QualitySettings.vSyncCount = 0;
-                // Only the high preset sets antiAliasing to 1; low and medium turn it off.
-                QualitySettings.antiAliasing = 1;
+                // Only the high preset turns antiAliasing on (2 samples); low and medium turn it off.
+                QualitySettings.antiAliasing = 2;
                 lowButton.sprite = lowButton_OFF;
                 mediumButton.sprite = mediumButton_OFF;
                 highButton.sprite = highButton_ON;

@@ -99,7 +99,7 @@ public class JobTests : GameTest
         Assert.True(Menus.settings_Dialoug.activeSelf);
         Do("Menus changeQuality_Settings 3");
         Assert.Equal(5, QualitySettings.GetQualityLevel());
-        Assert.Equal(1, QualitySettings.antiAliasing);
+        Assert.Equal(2, QualitySettings.antiAliasing);
         Assert.Equal("high on", Menus.highButton.sprite.name);
         Assert.Equal("low off", Menus.lowButton.sprite.name);
         Do("Menus changeQuality_Settings 1");
