@@ -11,6 +11,11 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases
         ConsoliAds.onRewardedVideoAdCompletedEvent += onRewardedVideoAdCompleted;
     }
 
+    void OnDestroy()
+    {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoAdCompleted;
+    }
+
     #region IAP Functionalities
 
     public void purchaseIAppItem()

@@ -225,6 +225,7 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 if (g.activeInHierarchy) Toggle(g, false);
+                foreach (var b in Tree(g).SelectMany(x => x.components.OfType<Behaviour>()).Where(b => b.awake).ToList()) Send(b, "OnDestroy");
                 foreach (var x in Tree(g).ToList()) { x.destroyed = true; x.components.ForEach(c => c.destroyed = true); }
                 if (g.transform.parent is null) roots.Remove(g); else g.transform.parent.children.Remove(g.transform);
             }
