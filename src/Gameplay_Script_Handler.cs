@@ -246,7 +246,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
 		Time.timeScale = .0000001f;
 		Debug.Log("Interstitial Call Sent Now Show Ad = Pause Interstitial");
-		ConsoliPELDERIXUtills.showAd(3); // pause is = 3
+		ConsoliPELDERIXUtills.showAd((int)AD_LOCATION.PAUSE);
 
 	}
 
@@ -438,7 +438,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 			displayAdsOnce = true;
 			PlayerPrefs.SetInt("ChartBoastPart",1);
 			Debug.Log ("Interstitial Call Sent Now Show Ad = Gameplay(Fail/Complete) Interstitial");
-			ConsoliPELDERIXUtills.showAd (2); // gameplay is = 2
+			ConsoliPELDERIXUtills.showAd ((int)AD_LOCATION.GAMEPLAY);
 		}
 	}
 

@@ -211,7 +211,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         //######## AppLovinAd ads after Google PLus.
         if (PlayerPrefs.GetInt("ChartBoastPart") == 1)
         {
-            ConsoliPELDERIXUtills.showAd(1);
+            ConsoliPELDERIXUtills.showAd((int)AD_LOCATION.LEVEL_SELECTION);
             PlayerPrefs.SetInt("ChartBoastPart", 0);
         }
         if (PlayerPrefs.GetString("Coming_From_GP").Equals("Yes"))
