@@ -98,7 +98,7 @@ public class ConsoliPELDERIXUtills
         }
         else
         {
-            ConsoliAds.Instance.LoadRewarded(((int)AD_SOURCE.CONSOLIAD));
+            ConsoliAds.Instance.LoadRewarded((int)AD_SOURCE.CONSOLIAD);
             Debug.Log("Rewarded Button Clicked... NotRewardedVideoAvailable " + (int)AD_SOURCE.CONSOLIAD);
             AndroidJavaClass jc = new AndroidJavaClass(fullClassName);
             if (jc != null)

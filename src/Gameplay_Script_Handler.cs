@@ -90,7 +90,6 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		}
 
 		selectedLevel_Prefs = PlayerPrefs.GetInt (MyGameConstants.currentLevelPref, 1);
-		selectedLevel_Prefs = PlayerPrefs.GetInt (MyGameConstants.currentLevelPref, 1);
 
 		Debug.Log("Hide Banner and Log Screen Event Call Sent");
 		CustomAnalytics.logDesignEvent("User started playing " + selectedLevel_Prefs);

@@ -5,8 +5,6 @@ using UnityEngine.UI;
 //###################### In App Purchase Addded ######################
 public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
 {
-    int totalCoins;     //### Local Variable to hold no of Coins in Game Store
-
     [Header("######### Rewards per Level #########")]
     //#################### Define 10 tasks/levels and their respective aword hereBelow #####################
     public int[] totalRewardsPerLevel;
@@ -79,8 +77,7 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
     /// <returns></returns>
     public int getTotalCoins()
     {
-        int x = MyGameConstants.getCash();
-        return x;
+        return MyGameConstants.getCash();
     }
     /// <summary>
     ///     Disables Rewared Ads... Dont wana see those ads when we are not in store... just to save user experiences.
@@ -90,10 +87,9 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
         inMyStoreRewardedAds = false;
     }
 
-    public void setTotalCoins(int temp)
+    public void setTotalCoins(int coins)
     {
-        totalCoins = temp;
-        MyGameConstants.SetCash(totalCoins);
+        MyGameConstants.SetCash(coins);
     }
     //############ Assign Coins  ##########
 
