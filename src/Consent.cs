@@ -71,7 +71,7 @@ public class Consent : MonoBehaviour
         Debug.Log("RewardedVideo:: Call sent to load in Utills");
     }
 
-    private void setContentValue(int status)
+    private void setConsentValue(int status)
     {
 
         PlayerPrefs.SetInt("ConsentValue", status);
@@ -110,7 +110,7 @@ public class Consent : MonoBehaviour
     public void ConsentAccepted()
     {
         
-        setContentValue((int)PrivacyStatus.ACCEPTED);
+        setConsentValue((int)PrivacyStatus.ACCEPTED);
 
         this.gameObject.SetActive(false);
 
@@ -121,7 +121,7 @@ public class Consent : MonoBehaviour
 
     public void ConsentDeclined()
     {
-        setContentValue((int)PrivacyStatus.NOT_ACCEPTED);
+        setConsentValue((int)PrivacyStatus.NOT_ACCEPTED);
 
         this.gameObject.SetActive(false);
 

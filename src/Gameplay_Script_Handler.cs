@@ -102,7 +102,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		PlayerPrefs.SetInt("ChartBoastPart",1);
 
 		if (selectedLevel_Prefs <= totalLevels.Length) {
-			loadNextLevel (selectedLevel_Prefs);
+			loadLevel (selectedLevel_Prefs);
 		}
 		StartCoroutine(loadScreenDisplay());
 
@@ -193,7 +193,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		}
 
 		// Buttons return half a second after the objective closes.
-		StartCoroutine (disable_game_play_buttons_on_start(0.5f));
+		StartCoroutine (show_game_play_buttons_after(0.5f));
 
 		CustomAnalytics.logLevelStarted("Level Started " , selectedLevel_Prefs.ToString());
 
@@ -213,9 +213,9 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		
 	}
 
-	IEnumerator  disable_game_play_buttons_on_start(float disable_time){
+	IEnumerator  show_game_play_buttons_after(float delay){
 		
-		yield return new WaitForSeconds (disable_time);
+		yield return new WaitForSeconds (delay);
 		show_all_game_play_buttons ();
 	}
 
@@ -425,7 +425,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 
 //################### LOAD LEVEL AT START METHOD ##############################
 
-	void loadNextLevel(int levelNumber)	{
+	void loadLevel(int levelNumber)	{
 		// levelNumber is 1-based, as selectedLevel_Prefs.
 		totalLevels[levelNumber - 1].SetActive (true);
 	}

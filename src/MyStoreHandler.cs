@@ -46,12 +46,12 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
 
     void OnEnable()
     {
-        ConsoliAds.onRewardedVideoAdShownEvent += rewardedAdCompleted2;
+        ConsoliAds.onRewardedVideoAdShownEvent += rewardedAdCompleted;
     }
 
     void OnDisable()
     {
-        ConsoliAds.onRewardedVideoAdShownEvent -= rewardedAdCompleted2;
+        ConsoliAds.onRewardedVideoAdShownEvent -= rewardedAdCompleted;
     }
     
     void Start()
@@ -155,7 +155,7 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
     /// Fires for every rewarded ad while this object is enabled, and the menu handler also unlocks
     /// a level for the same event.
     /// </summary>
-    void rewardedAdCompleted2()
+    void rewardedAdCompleted()
     {
         if(inMyStoreRewardedAds)
         {
