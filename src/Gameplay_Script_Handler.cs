@@ -167,19 +167,19 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		gp_3.SetActive (true);
 	}
 
-	void objective_text(string temp){
+	void objective_text(string text){
 		// The text is expected at child 1, then child 0 of the dialog. Reshaping that dialog's
 		// hierarchy breaks this lookup.
-		objective_dailoug.transform.GetChild (1).GetChild (0).GetComponent <Text> ().text = temp;
+		objective_dailoug.transform.GetChild (1).GetChild (0).GetComponent <Text> ().text = text;
 	}
-	void objective_textSec(int temp){
-		secObjective_dailoug.transform.GetChild (1).GetChild (0).GetComponent <Text> ().text = secObjective[temp];
+	void objective_textSec(int index){
+		secObjective_dailoug.transform.GetChild (1).GetChild (0).GetComponent <Text> ().text = secObjective[index];
 	}
 
 
-	public void openSecondaryObjective(int temp){
+	public void openSecondaryObjective(int index){
 		secObjective_dailoug.SetActive (true);
-		objective_textSec (temp);
+		objective_textSec (index);
 	}
 	
 	public void Ok_dailoug_pressed(){

@@ -253,31 +253,31 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         }
     }
     //###################3# AboutUs Dialoug Stuff ####################
-    public void aboutUsDialoug(bool temp)
+    public void aboutUsDialoug(bool show)
     {
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
 
-        if (temp)
+        if (show)
         {
             aboutUs_Dialoug.SetActive(true);
         }
-        else if (!temp)
+        else if (!show)
         {
             aboutUs_Dialoug.SetActive(false);
         }
     }
     //###################### Settings Stuff ########################
-    public void settingsDialoug(bool temp)
+    public void settingsDialoug(bool show)
     {
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
 
-        if (temp)
+        if (show)
         {
             settings_Dialoug.SetActive(true);
         }
-        else if (!temp)
+        else if (!show)
         {
             settings_Dialoug.SetActive(false);
         }
@@ -320,10 +320,10 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         Application.OpenURL(gPlus_Link);
     }
     //#################### InappStuff ##############################    
-    public void StoreOnClick(bool temp)
+    public void StoreOnClick(bool open)
     {
-        StoreDialogue.SetActive(temp);
-        if(!temp)
+        StoreDialogue.SetActive(open);
+        if(!open)
         {
             UpdateCash();
         }
@@ -342,11 +342,11 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     }
     //###################### Quality Settings Stuff ########################
 
-    public void changeQuality_Settings(int temp)
+    public void changeQuality_Settings(int quality)
     {
         if (SoundManager_Script._instance != null)
             SoundManager_Script._instance.buttonClickSound();
-        switch (temp)
+        switch (quality)
         {
             case 1:
                 QualitySettings.SetQualityLevel(1, false);

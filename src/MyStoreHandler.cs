@@ -166,11 +166,11 @@ public class MyStoreHandler : MonoBehaviour, IGSSInAppPurchases
 
     //########################## In App Purchase Methods Stuff ################################
 
-    public void buyInApp(int temp)
+    public void buyInApp(int skuIndex)
     {
-        // temp is a positional SKU index: 2 to 4 are coin packs, 5 unlocks the cars, 6 unlocks
+        // skuIndex is positional: 2 to 4 are coin packs, 5 unlocks the cars, 6 unlocks
         // everything.
-        handlerIAPItem(PELDERIXInAppPurchases.instance.SKUS[temp].ID);
+        handlerIAPItem(PELDERIXInAppPurchases.instance.SKUS[skuIndex].ID);
     }
 
     public void handlerIAPItem(string id)

@@ -52,27 +52,27 @@ public class SoundManager_Script : MonoBehaviour
         PlayerPrefs.SetFloat(MyGameConstants.musicVolume, musicSilder.value);
     }
 
-    public void set_AudioListinerVolume(float temp)
+    public void set_AudioListinerVolume(float volume)
     {
-        volumeSilder.value = temp;
+        volumeSilder.value = volume;
         this.transform.GetChild(2).GetComponent<AudioSource>().volume = volumeSilder.value;
         this.transform.GetChild(3).GetComponent<AudioSource>().volume = volumeSilder.value;
-        this.transform.GetChild(4).GetComponent<AudioSource>().volume = temp;
+        this.transform.GetChild(4).GetComponent<AudioSource>().volume = volume;
     }
 
     //##### Change the back ground Music
-    public void set_AudioListinerMusic(float temp)
+    public void set_AudioListinerMusic(float volume)
     {
-        this.transform.GetChild(0).GetComponent<AudioSource>().volume = temp;
-        musicSilder.value = temp;
+        this.transform.GetChild(0).GetComponent<AudioSource>().volume = volume;
+        musicSilder.value = volume;
     }
     //##################### Feb 12 2017 for playing multiple Sounds ###################
 
 
     //#### PLaying Background Music
-    public void playMusic_Sound(AudioClip temp)
+    public void playMusic_Sound(AudioClip clip)
     {
-        this.transform.GetChild(0).GetComponent<AudioSource>().clip = temp;
+        this.transform.GetChild(0).GetComponent<AudioSource>().clip = clip;
         this.transform.GetChild(0).GetComponent<AudioSource>().Play();
     }
     //#### Stop Music On GAme PLay
@@ -94,9 +94,9 @@ public class SoundManager_Script : MonoBehaviour
         this.transform.GetChild(2).GetComponent<AudioSource>().Play();
     }
 
-    public void levelFail_Or_CompleteSound(AudioClip temp)
+    public void levelFail_Or_CompleteSound(AudioClip clip)
     {
-        this.transform.GetChild(3).GetComponent<AudioSource>().clip = temp;
+        this.transform.GetChild(3).GetComponent<AudioSource>().clip = clip;
         this.transform.GetChild(3).GetComponent<AudioSource>().Play();
     }
     //#### one Sound At A PLay
@@ -105,9 +105,9 @@ public class SoundManager_Script : MonoBehaviour
         this.transform.GetChild(3).GetComponent<AudioSource>().Stop();
     }
     //#### one Sound At A PLay
-    public void PlayFX(AudioClip temp)
+    public void PlayFX(AudioClip clip)
     {
-        this.transform.GetChild(4).GetComponent<AudioSource>().clip = temp;
+        this.transform.GetChild(4).GetComponent<AudioSource>().clip = clip;
         this.transform.GetChild(4).GetComponent<AudioSource>().Play();
     }
     public void PlayFX_Death()
