@@ -42,29 +42,29 @@ public static class Program
     /// <summary>Runs one command (a mistyped one prints one line) and one frame after it; false once the app has quit.</summary>
     public static bool Run(string line)
     {
-        var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return true;
+        var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
         try
         {
-            switch (w[0])
+            switch (words[0])
             {
                 case "quit":
                     Engine.Quit();
                     return false;
                 case "key":
-                    Engine.PressKey(Enum.Parse<KeyCode>(w[1]));
+                    Engine.PressKey(Enum.Parse<KeyCode>(words[1]));
                     break;
                 case "wait":
-                    for (double t = double.Parse(w[1], CultureInfo.InvariantCulture); t > 0.001; t -= 0.02) Engine.Frame();
+                    for (double t = double.Parse(words[1], CultureInfo.InvariantCulture); t > 0.001; t -= 0.02) Engine.Frame();
                     break;
                 case "load":
-                    SceneManager.LoadScene(int.Parse(w[1]));
+                    SceneManager.LoadScene(int.Parse(words[1]));
                     break;
-                case "pref" when purchasePrefs.Contains(w[1]):
-                    Console.WriteLine("refused: only a purchase sets " + w[1]);
+                case "pref" when purchasePrefs.Contains(words[1]):
+                    Console.WriteLine("refused: only a purchase sets " + words[1]);
                     break;
                 case "pref":
-                    PlayerPrefs.SetInt(w[1], int.Parse(w[2]));
+                    PlayerPrefs.SetInt(words[1], int.Parse(words[2]));
                     break;
                 case "show":
                     foreach (var g in Engine.Loaded().Where(g => g.activeInHierarchy))
@@ -74,8 +74,8 @@ public static class Program
                     }
                     break;
                 default:
-                    if (purchaseReports.Contains(w[1])) Console.WriteLine("refused: only the store calls " + w[1] + ", after a purchase");
-                    else Call(w);
+                    if (purchaseReports.Contains(words[1])) Console.WriteLine("refused: only the store calls " + words[1] + ", after a purchase");
+                    else Call(words);
                     break;
             }
         }
@@ -93,28 +93,28 @@ public static class Program
     /// Calls a public method, reads a property, or reads or sets a field (the inspector's switches)
     /// on a component (script, UI or audio) of the loaded object of that name, active ones first.
     /// </summary>
-    static void Call(string[] w)
+    static void Call(string[] words)
     {
-        var go = Engine.Loaded().Where(g => g.name == w[0]).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
+        var go = Engine.Loaded().Where(g => g.name == words[0]).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
         foreach (var c in go == null ? new Component[0] : go.GetComponents<Component>())
         {
             var type = c.GetType();
-            var method = type.GetMethods().FirstOrDefault(m => m.Name == w[1] && m.GetParameters().Length == w.Length - 2);
-            var property = type.GetProperty(w[1]);
-            var field = type.GetField(w[1]);
+            var method = type.GetMethods().FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length == words.Length - 2);
+            var property = type.GetProperty(words[1]);
+            var field = type.GetField(words[1]);
             if (method != null)
             {
                 var ps = method.GetParameters();
-                var result = method.Invoke(c, ps.Length == 0 ? null : new[] { Convert(w[2], ps[0].ParameterType) });
-                if (method.ReturnType != typeof(void)) Console.WriteLine(w[1] + " = " + result);
+                var result = method.Invoke(c, ps.Length == 0 ? null : new[] { Convert(words[2], ps[0].ParameterType) });
+                if (method.ReturnType != typeof(void)) Console.WriteLine(words[1] + " = " + result);
             }
-            else if (property != null) Console.WriteLine(w[1] + " = " + property.GetValue(c));
-            else if (field != null && w.Length > 2) field.SetValue(c, Convert(w[2], field.FieldType));
-            else if (field != null) Console.WriteLine(w[1] + " = " + field.GetValue(c));
+            else if (property != null) Console.WriteLine(words[1] + " = " + property.GetValue(c));
+            else if (field != null && words.Length > 2) field.SetValue(c, Convert(words[2], field.FieldType));
+            else if (field != null) Console.WriteLine(words[1] + " = " + field.GetValue(c));
             else continue;
             return;
         }
-        Console.WriteLine("nothing called " + w[1] + " on an object named " + w[0]);
+        Console.WriteLine("nothing called " + words[1] + " on an object named " + words[0]);
     }
 
     static object Convert(string value, Type type) =>
