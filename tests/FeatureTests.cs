@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One short test a job of shared/JOBS.md, driven as the user drives the start.</summary>
-public class JobTests : GameTest
+/// <summary>One short test for each thing the game does, driven as the user drives the start.</summary>
+public class FeatureTests : GameTest
 {
     [Fact]
     public void SplashPlaysTheMovieThenLoadsTheMenu()
