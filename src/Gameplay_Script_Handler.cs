@@ -234,7 +234,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		pause_dailoug.SetActive (true);
 
 		// AI components are switched off, since time is slowed but not stopped.
-		foreach(AI child in totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel> (). Enemies.GetComponentsInChildren<AI> ())
+		foreach(AI child in totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel> ().Enemies.GetComponentsInChildren<AI> ())
 		{
 			child.enabled = false;
 		}
@@ -262,7 +262,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 			
 		pause_dailoug.SetActive (false);
 
-		foreach(AI child in totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel> (). Enemies.GetComponentsInChildren<AI> ())
+		foreach(AI child in totalLevels[selectedLevel_Prefs - 1].GetComponent<LevelModel> ().Enemies.GetComponentsInChildren<AI> ())
 		{
 			child.spawned = true;
 			child.enabled = true;

@@ -142,8 +142,7 @@ public class LevelModel : MonoBehaviour {
 		{
 			case Weapons.Knife:
 			{
-				player.weaponObj.GetComponent<PlayerWeapons>().firstWeapon
-				= 1;
+				player.weaponObj.GetComponent<PlayerWeapons>().firstWeapon = 1;
 				break;
 			}
 			case Weapons.Lugar:
